@@ -1,0 +1,26 @@
+namespace SolriTor.Tests
+{
+    using DShowNET.Device;
+    using SolriTor.Camera;
+    using Xunit;
+
+    /// <summary>
+    /// Mono has no COM, so Activate cannot run here: this covers what works before it.
+    /// </summary>
+    public class CaptureDeviceTests
+    {
+        [Fact]
+        public void BeforeActivateGivesNameAndNoFrameAndDisposesTheDevice()
+        {
+            var device = new DsDevice("USB Camera", null);
+            var camera = new CaptureDevice(device);
+
+            Assert.Equal("USB Camera", camera.Name);
+            Assert.Null(camera.Capture());
+
+            camera.Deactivate();
+            camera.Dispose();
+            camera.Dispose();
+        }
+    }
+}
