@@ -1,5 +1,7 @@
 namespace SolriTor.Tests
 {
+    using System;
+    using System.Drawing;
     using DShowNET.Device;
     using SolriTor.Camera;
     using Xunit;
@@ -20,6 +22,16 @@ namespace SolriTor.Tests
 
             camera.Deactivate();
             camera.Dispose();
+            camera.Dispose();
+        }
+
+        [Fact]
+        public void ActivateReportsADeviceThatCannotBeBound()
+        {
+            var camera = new CaptureDevice(new DsDevice("USB Camera", null));
+
+            Assert.Throws<InvalidOperationException>(() => camera.Activate(IntPtr.Zero, new Rectangle(0, 0, 320, 240), 320, 240));
+            Assert.Null(camera.Capture());
             camera.Dispose();
         }
     }

@@ -67,10 +67,20 @@ namespace SolriTor.Camera
         {
             if (_disposed == false)
             {
-                // _device is touched only when disposing, because from the finalizer it may
-                // already have been finalized.
+                // _device and the COM objects are touched only when disposing, because from the
+                // finalizer they may already have been finalized. The graph is stopped and each
+                // COM object released once, so the camera is freed now.
                 if (disposing == true)
                 {
+                    Deactivate();
+                    foreach (object comObject in new object[] { _captureFilter, _graphBuilder, _captureGraphBuilder, _sampleGrabber })
+                    {
+                        if (comObject != null)
+                        {
+                            Marshal.ReleaseComObject(comObject);
+                        }
+                    }
+
                     _device.Dispose();
                 }
 
@@ -94,14 +104,18 @@ namespace SolriTor.Camera
 
         /// <summary>
         /// Builds and runs the graph, then records the device frame size and the output size that
-        /// Capture scales to. Exceptions from starting the graph propagate.
+        /// Capture scales to. Exceptions from starting the graph propagate, and a failed setup step
+        /// throws InvalidOperationException.
         /// </summary>
         public void Activate(IntPtr previewHwnd, Rectangle previewRect, int width, int height)
         {
             // Stored before InitVideo, because SetupVideoWindow calls ResizePreviewWindow, which
             // reads this rectangle.
             _previewRect = previewRect;
-            InitVideo(_device.Mon, previewHwnd);
+            if (!InitVideo(_device.Mon, previewHwnd))
+            {
+                throw new InvalidOperationException(@"ビデオデバイスの初期化に失敗しました。");
+            }
 
             _widthDevice = _videoInfoHeader.BmiHeader.Width;
             _heightDevice = _videoInfoHeader.BmiHeader.Height;
@@ -129,12 +143,13 @@ namespace SolriTor.Camera
 
         /// <summary>
         /// Returns the latest frame scaled to the size given to Activate. Returns null before
-        /// setup, or when the width is not a multiple of 4 or either side is outside 32..4096.
+        /// setup, before the grabber holds a frame, or when the width is not a multiple of 4 or
+        /// either side is outside 32..4096.
         /// </summary>
         public Bitmap Capture()
         {
             // Videoストリームを正常に取得していないときは処理を終了
-            if (_sampleGrabber == null)
+            if (_sampleGrabber == null || _videoInfoHeader == null)
             {
                 return null;
             }
@@ -154,6 +169,12 @@ namespace SolriTor.Camera
             int bufferSize = 0;
             // With a null pointer this call only reports the needed size in bufferSize.
             int hr = _sampleGrabber.GetCurrentBuffer(ref bufferSize, IntPtr.Zero);
+            // This fails until the grabber has received its first sample.
+            if (hr < 0)
+            {
+                return null;
+            }
+
             byte[] pixels = new byte[bufferSize];
 
             // The array is pinned so the GC cannot move it while the grabber writes into it and
@@ -168,11 +189,12 @@ namespace SolriTor.Camera
             // The DIB is bottom-up, so the bitmap starts at the last row and uses a negative
             // stride to come out upright. For 640x480 the start is 1920 * 479 bytes in.
             addr = IntPtr.Add(addr, stride * (h - 1));
-            Bitmap bitmap = new Bitmap(w, h, -stride, PixelFormat.Format24bppRgb, addr);
+            Bitmap frame = new Bitmap(w, h, -stride, PixelFormat.Format24bppRgb, addr);
 
             // Drawing into a new Bitmap copies the pixels, so the result stays valid after the
             // handle is freed.
-            bitmap = new Bitmap(bitmap, _width, _height);
+            Bitmap bitmap = new Bitmap(frame, _width, _height);
+            frame.Dispose();
             handle.Free();
 
             return bitmap;
