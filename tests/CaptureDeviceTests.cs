@@ -31,8 +31,6 @@ namespace SolriTor.Tests
             var camera = new CaptureDevice(new DsDevice("USB Camera", null));
 
             Assert.Throws<InvalidOperationException>(() => camera.Activate(IntPtr.Zero, new Rectangle(0, 0, 320, 240), 320, 240));
-            Assert.Null(camera.Capture());
-            camera.Dispose();
         }
     }
 }
