@@ -293,13 +293,13 @@ namespace SolriTor.Camera
                     throw new NotImplementedException(@"DirectShowのFiterGraphオブジェクトが作成できません。");
                 }
 
-                comobj = (Object)Activator.CreateInstance(comtype);
+                comobj = Activator.CreateInstance(comtype);
                 _graphBuilder = (IGraphBuilder)comobj;
                 comobj = null;
 
                 // CaptureGraphBuilder2
                 comtype = Type.GetTypeFromCLSID(Clsid.CaptureGraphBuilder2);
-                comobj = (Object)Activator.CreateInstance(comtype);
+                comobj = Activator.CreateInstance(comtype);
                 _captureGraphBuilder = (ICaptureGraphBuilder2)comobj;
                 comobj = null;
 
@@ -310,7 +310,7 @@ namespace SolriTor.Camera
                     throw new NotImplementedException(@"DirectShowのSampleGrabberオブジェクトが作成できません。");
                 }
 
-                comobj = (Object)Activator.CreateInstance(comtype);
+                comobj = Activator.CreateInstance(comtype);
                 _sampleGrabber = (ISampleGrabber)comobj;
                 comobj = null;
 
